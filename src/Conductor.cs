@@ -23,6 +23,7 @@ public class Conductor : MonoBehaviour
         // Beats are counted on the audio DSP clock, read just before playback starts.
         dspSongTime = (float)AudioSettings.dspTime;
 
+        musicSource.clip = bitLoop.Bit;
         musicSource.Play();
     }
 
