@@ -17,7 +17,7 @@ public class SceneTests
     public SceneTests()
     {
         PlayerLoop.Reset();
-        GlobalGameEvents.OnBit = () => raised.Add("beat " + AudioSettings.dspTime);
+        GlobalGameEvents.OnBit = () => raised.Add(FormattableString.Invariant($"beat {AudioSettings.dspTime}"));
         GlobalGameEvents.OnSuccesfulBit = () => raised.Add("hit");
         GlobalGameEvents.OnFailedBit = () => raised.Add("miss");
         GlobalGameEvents.OnScoreChange = score => raised.Add("score " + score);
