@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, which can't run here: only the members that src/ calls, and a small
-// player loop (PlayerLoop) that plays frames as Unity would: Awake, Start, Update, coroutines, keys, clock.
+// player loop (PlayerLoop) for Awake, Start, Update, coroutines, keys and the clock.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -97,7 +97,6 @@ namespace UnityEngine
         internal readonly float seconds = seconds;
     }
 
-    // What the engine does for a scene: wakes the behaviours added to it and plays its frames.
     public static class PlayerLoop
     {
         internal static readonly List<MonoBehaviour> added = new List<MonoBehaviour>();
@@ -115,7 +114,7 @@ namespace UnityEngine
             Array.ForEach(woken, behaviour => Call(behaviour, "Awake"));
             Array.ForEach(woken, behaviour => Call(behaviour, "Start"));
             behaviours.AddRange(woken);
-            behaviours.ToList().ForEach(behaviour => Call(behaviour, "Update"));
+            behaviours.ForEach(behaviour => Call(behaviour, "Update"));
             foreach (Coroutine coroutine in coroutines.ToArray())
             {
                 if (coroutines.Contains(coroutine) && AudioSettings.dspTime >= coroutine.resumeAt && !coroutine.Step())
@@ -165,7 +164,6 @@ namespace UnityEngine
 
     public class Animator : Component
     {
-        // The state last played; Unity's own states live in an animator controller.
         public string state { get; private set; }
 
         public void Play(string stateName)
@@ -235,14 +233,11 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static readonly System.Random random = new System.Random();
-
-        // A colour of random hue, saturation and value, opaque.
+        // A random opaque colour.
         public static Color ColorHSV()
         {
-            double hue = random.NextDouble() * 6, saturation = random.NextDouble(), value = random.NextDouble();
-            Func<int, float> channel = n => (float)(value - value * saturation * Math.Clamp(Math.Min((n + hue) % 6, 4 - (n + hue) % 6), 0, 1));
-            return new Color { r = channel(5), g = channel(3), b = channel(1), a = 1 };
+            System.Random random = System.Random.Shared;
+            return new Color { r = random.NextSingle(), g = random.NextSingle(), b = random.NextSingle(), a = 1 };
         }
     }
 }
