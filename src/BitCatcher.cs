@@ -15,6 +15,11 @@ public class BitCatcher : MonoBehaviour
         GlobalGameEvents.OnBit += Bit;
     }
 
+    private void OnDestroy()
+    {
+        GlobalGameEvents.OnBit -= Bit;
+    }
+
     /// <summary>
     /// Each beat restarts the input window. A window that is still open is cut short without being
     /// judged.

@@ -10,6 +10,12 @@ public class ObjectMover : MonoBehaviour
         GlobalGameEvents.OnFailedBit += MoveBackwards;
     }
 
+    private void OnDestroy()
+    {
+        GlobalGameEvents.OnSuccesfulBit -= MoveForward;
+        GlobalGameEvents.OnFailedBit -= MoveBackwards;
+    }
+
     public void MoveForward()
     {
         // Moves along local x by moveCount; one miss undoes one hit.

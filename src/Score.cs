@@ -16,7 +16,7 @@ public class Score : MonoBehaviour
         private set 
         { 
             scoreCount = value;
-            GlobalGameEvents.OnScoreChange.Invoke(value);
+            GlobalGameEvents.OnScoreChange?.Invoke(value);
         }
     }
 
@@ -38,6 +38,12 @@ public class Score : MonoBehaviour
     {
         GlobalGameEvents.OnSuccesfulBit += AddScore;
         GlobalGameEvents.OnFailedBit += ResetScore;
+    }
+
+    private void OnDestroy()
+    {
+        GlobalGameEvents.OnSuccesfulBit -= AddScore;
+        GlobalGameEvents.OnFailedBit -= ResetScore;
     }
 
     private void AddScore()

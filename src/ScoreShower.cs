@@ -13,6 +13,11 @@ public class ScoreShower : MonoBehaviour
         Score.OnScoreChange += UpdateScore;
     }
 
+    private void OnDestroy()
+    {
+        GlobalGameEvents.OnScoreChange -= UpdateScore;
+    }
+
     private void UpdateScore(int newScore)
     {
         text.text = newScore.ToString();

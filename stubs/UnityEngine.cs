@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, which can't run here: only the members that src/ calls, and a small
-// player loop (PlayerLoop) for Awake, Start, Update, coroutines, keys and the clock.
+// player loop (PlayerLoop) for Awake, Start, Update, coroutines, keys, the clock and unloads.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -124,9 +124,10 @@ namespace UnityEngine
             }
         }
 
-        // Clears the scene, so that the next one starts fresh at time zero.
+        // Unloads the scene (OnDestroy), so that the next one starts fresh at time zero.
         public static void Reset()
         {
+            behaviours.ForEach(behaviour => Call(behaviour, "OnDestroy"));
             added.Clear();
             behaviours.Clear();
             coroutines.Clear();

@@ -6,8 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Each test builds a scene, loads it with a frame of no length and plays it. The events and the score
-// are static: the tests of this one class run one at a time, each from a reset.
+// The events and the score are static: these tests run one at a time, each from a reset.
 public class SceneTests
 {
     private const double FrameLength = 1.0 / 64;
@@ -71,6 +70,10 @@ public class SceneTests
         PlayTo(1.7);
 
         Assert.Equal(new[] { "beat 0.5", "hit", "miss", "beat 1", "miss", "beat 1.5", "hit" }, raised);
+        PlayerLoop.Reset();
+        GlobalGameEvents.OnBit();
+        PlayerLoop.Frame(0.2);
+        Assert.Equal("beat 0", raised[^1]);
     }
 
     [Fact]
@@ -85,6 +88,12 @@ public class SceneTests
 
         Assert.Equal(0, Score.ScoreCount);
         Assert.Equal(new[] { "hit", "score 1", "hit", "score 2", "miss", "score 0" }, raised);
+        GlobalGameEvents.OnScoreChange = null;
+        GlobalGameEvents.OnSuccesfulBit();
+        PlayerLoop.Reset();
+        GlobalGameEvents.OnFailedBit();
+        GlobalGameEvents.OnSuccesfulBit();
+        Assert.Equal(1, Score.ScoreCount);
     }
 
     [Fact]
@@ -105,6 +114,9 @@ public class SceneTests
         GlobalGameEvents.OnFailedBit();
 
         Assert.Equal(("0", 14), (text.text, text.fontSize));
+        PlayerLoop.Reset();
+        GlobalGameEvents.OnScoreChange(5);
+        Assert.Equal("0", text.text);
     }
 
     [Fact]
@@ -118,6 +130,10 @@ public class SceneTests
         GlobalGameEvents.OnFailedBit();
         GlobalGameEvents.OnFailedBit();
 
+        Assert.Equal(-2, mover.transform.position.x);
+        PlayerLoop.Reset();
+        GlobalGameEvents.OnSuccesfulBit();
+        GlobalGameEvents.OnFailedBit();
         Assert.Equal(-2, mover.transform.position.x);
     }
 
