@@ -46,7 +46,6 @@ public class BitCatcher : MonoBehaviour
         }
         else
         {
-            Input.GetKeyDown(KeyCode.RightArrow);
             if (Input.GetKeyDown(KeyCode.Space))
             {
                 GlobalGameEvents.OnSuccesfulBit?.Invoke();
